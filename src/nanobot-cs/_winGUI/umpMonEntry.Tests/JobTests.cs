@@ -6,30 +6,27 @@ namespace ompMonEntry.Tests
 {
     public class JobTests : IDisposable
     {
-        const String MONITOR = "monitor\tLK-114_ManagerPort Monitor\tWindows x64\tumpMonitorCL.dll";
+        // The environment that the program records for this machine.
+        static readonly String ENVIRONMENT = RuntimeInformation.OSArchitecture == Architecture.X64 ? "Windows x64" : "Windows NT x86";
+        static readonly String MONITOR = "monitor\tLK-114_ManagerPort Monitor\t" + ENVIRONMENT + "\tumpMonitorCL.dll";
         const String PORT = "port\tLK-114_ManagerPort\tLK-114_ManagerPort Monitor";
-        const String MONITOR_CL = "monitor\tLK-114_ManagerPort Monitor CL\tWindows x64\tumpMonitorCL.dll";
+        static readonly String MONITOR_CL = "monitor\tLK-114_ManagerPort Monitor CL\t" + ENVIRONMENT + "\tumpMonitorCL.dll";
         const String PORT_CL = "port\tLK-114_ManagerPort CL\tLK-114_ManagerPort Monitor CL";
 
         readonly Spooler spooler = new Spooler();
-
-        static String Environment()
-        {
-            return RuntimeInformation.OSArchitecture == Architecture.X64 ? "Windows x64" : "Windows NT x86";
-        }
 
         [Fact]
         public void SetInstallsMonitorAndPort()
         {
             Assert.Equal( 0, spooler.Start( "/SET", "/CLIENT" ) );
-            Assert.Equal( new[] { MONITOR.Replace( "Windows x64", Environment() ), PORT }, spooler.Installed );
+            Assert.Equal( new[] { MONITOR, PORT }, spooler.Installed );
         }
 
         [Fact]
         public void SetExInstallsMonitorAndPortWithSuffix()
         {
             Assert.Equal( 0, spooler.Start( "/setex", "/client" ) );
-            Assert.Equal( new[] { MONITOR_CL.Replace( "Windows x64", Environment() ), PORT_CL }, spooler.Installed );
+            Assert.Equal( new[] { MONITOR_CL, PORT_CL }, spooler.Installed );
         }
 
         [Fact]
@@ -104,11 +101,11 @@ namespace ompMonEntry.Tests
         [Fact]
         public void RefusedPortShowsErrorAndRemovesMonitor()
         {
-            String other = "port\tLK-114_ManagerPort\tOther Monitor";
-            spooler.Install( "monitor\tOther Monitor\tWindows x64\tother.dll", other );
+            String[] other = { "monitor\tOther Monitor\tWindows x64\tother.dll", "port\tLK-114_ManagerPort\tOther Monitor" };
+            spooler.Install( other );
             Assert.Equal( 1, spooler.Start( out boxes, "/SET", "/CLIENT" ) );
             Assert.Equal( 1, boxes );
-            Assert.Equal( new[] { "monitor\tOther Monitor\tWindows x64\tother.dll", other }, spooler.Installed );
+            Assert.Equal( other, spooler.Installed );
         }
 
         public void Dispose()
